@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class scripts : MonoBehaviour {
+	
+	public scripts()
+	{
+		
+	}
+
+	public static bool unlocked = false;
+
+
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	public static void unlock()
+	{
+		unlocked = true;
+	}
+
+	/// <summary>
+	/// Returns true when unlocked, opposite to what the name suggests.
+	/// </summary>
+	public static bool isLocked()
+	{
+		return unlocked;
+	}
+}
