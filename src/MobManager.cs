@@ -8,10 +8,10 @@ public class MobManager : MonoBehaviour
 	public static float HearingRange = 50;
     public static event Action<Enemy> EnemyKilled;
     // Use this for initialization
-    void Start()
+    void Awake()
     {
-        // Cleared on scene start because the list is static and otherwise keeps guards from the
-        // previous scene.
+        // Cleared in Awake, before the level's guards register in theirs (this object comes first
+        // in a level), because the list is static and otherwise keeps guards from the previous scene.
         Enemies.Clear();
         print("Enemies Clear");
     }

@@ -6,9 +6,10 @@ public class NavManager : MonoBehaviour {
 	public static List<NavPoint> NavPoints = new List<NavPoint>();
 
 	// Use this for initialization
-	void Start () {
+	void Awake () {
 
-		// Static list, cleared at scene start; NavPoints register in Awake, before any Start.
+		// Static list, cleared in Awake; this object comes first in a level, so NavPoints register
+		// after it.
 		NavPoints.Clear();
 
 	}

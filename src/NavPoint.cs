@@ -9,7 +9,7 @@ public class NavPoint : MonoBehaviour {
 
 	void Awake()
 	{
-		// Registers in Awake so the list is filled before NavManager.Start clears it.
+		// Registers in Awake, after NavManager.Awake has cleared the list.
 		NavManager.AddNavPoint(this);		
 	}
 	

@@ -27,6 +27,7 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return Alive(o); }
 		public override bool Equals(object o) { return o is Object && this == (Object)o; }
 		public override int GetHashCode() { return id; }
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static Object Instantiate(Object original)
 		{
