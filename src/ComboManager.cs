@@ -101,11 +101,15 @@ public class ComboManager : MonoBehaviour
 
     public void DisplayComboMeter()
     {
+        TextOverlay.Display(ComboLevel.ToString());
+        TextOverlay.txt.font = ComboCountFont;
     }
 
     public void DisplayComboCut()
     {
         string[] Cut = ComboCuts[Random.Range(0, ComboCuts.Length)];
+        TextOverlay.Display(Cut);
+        TextOverlay.txt.font = ComboCutFont;
         // Wraps back to 0 at ComboCuts.Length.
         ComboCutNumber = (ComboCutNumber+1)%ComboCuts.Length;
     }

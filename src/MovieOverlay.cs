@@ -51,6 +51,8 @@ public class MovieOverlay : MonoBehaviour {
 		}
 		
 		if(isPlaying){
+			VideoOffset();
+			FadeOnFocus();
 			// Fade in over movieFadeDuration, hold, then fade out over the last movieFadeDuration.
 			// With 0.4 and 0.8, timer 0.2 gives alpha 0.5*0.8 = 0.4 before fadeModifier.
 			if(timer < movieFadeDuration) {

@@ -25,10 +25,10 @@ public class scripts : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns true when unlocked, opposite to what the name suggests.
+	/// Returns true while the flag is still locked.
 	/// </summary>
 	public static bool isLocked()
 	{
-		return unlocked;
+		return !unlocked;
 	}
 }
