@@ -7,7 +7,7 @@ using UnityEngine;
 public static class Program {
 	const float Frame = 1 / 60f;
 
-	static GameObject Make(string name, Transform parent = null, string tag = "Untagged") {
+	public static GameObject Make(string name, Transform parent = null, string tag = "Untagged") {
 		GameObject g = new GameObject(name);
 		g.tag = tag;
 		g.transform.parent = parent;
@@ -17,93 +17,15 @@ public static class Program {
 	public static void Main() {
 		Application.SetLevels(1, "Title", "New First", "Bar", "Corridor", "ArtLobby", "CEO Apartment", "Final");
 		UnityEngine.Random.seed = 7;
-		int level = LayerMask.NameToLayer("Level"), playerLayer = LayerMask.NameToLayer("PlayerController"), enemies = LayerMask.NameToLayer("Enemy");
-
-		// The managers come first in a level.
-		GameObject scripts = Make("ScriptsPlace");
-		scripts.AddComponent<AudioSource>();
-		scripts.AddComponent<LevelEnder>().isEndLevel = false;
-		scripts.AddComponent<MobManager>();
-		scripts.AddComponent<NavManager>();
-		ComboManager combo = scripts.AddComponent<ComboManager>();
-		combo.ComboCountFont = Resources.Load("Fonts/Roboto-Bold") as Font;
-		combo.ComboCutFont = Resources.Load("Fonts/Roboto-Thin") as Font;
-		scripts.AddComponent<MusicManager>();
-
-		GameObject player = Make("Ziomboy", null, "Player");
-		player.layer = playerLayer;
-		player.transform.position = new Vector3(0, 1, 0);
-		player.AddComponent<CharacterController>();
-		player.AddComponent<CharacterMotor>();
-		player.AddComponent<MouseLook>();
-		player.AddComponent<MeshRenderer>();
-		GameObject camera = Make("Main Camera", player.transform, "MainCamera");
-		camera.transform.position = new Vector3(0, 1.6f, 0);
-		camera.AddComponent<Camera>();
-		camera.AddComponent<GlowEffect>();
-		camera.AddComponent<ColorCorrectionCurves>();
-		camera.AddComponent<GrayscaleEffect>().enabled = false;
-		camera.AddComponent<Bloom>();
-		camera.AddComponent<MouseLook>();
-		camera.AddComponent<CameraAction>();
-		camera.AddComponent<GlowHitter>();
-		camera.AddComponent<LevelBeginner>();
-		camera.AddComponent<CameraShaker>();
-		Make("HITBOX", player.transform).AddComponent<PlayerHitByBullet>();
-
-		// The gun in the player's hand.
-		GameObject gun = Make("Pistolet", camera.transform);
-		GameObject grip = Make("Rekojesc", gun.transform);
-		Make("Spust", grip.transform).AddComponent<Animation>();
-		grip.AddComponent<Animation>();
-		GameObject top = Make("Gora", gun.transform);
-		top.AddComponent<MeshRenderer>();
-		top.AddComponent<Animation>();
-		GameObject flash = Make("Flash", gun.transform);
-		flash.AddComponent<MeshRenderer>();
-		flash.AddComponent<Animation>();
-		GameObject bullet = Make("Bullet");
-		bullet.AddComponent<Rigidbody>();
-		bullet.AddComponent<SphereCollider>();
-		bullet.AddComponent<BulletBehaviour>();
-		Engine.MakePrefab(bullet);
-
-		TimeController time = player.AddComponent<TimeController>();
-		time.GunFireTime = 0.3f;
-		time.LookAroundSens = 5;
-		time.TimeAccelerateSpeed = 10;
-		time.TimeDecelerateSpeed = 5;
-		time.cameraAngle = camera.transform;
-		time.filtr_reverb = player.AddComponent<AudioReverbFilter>();
-		shootBullets gunScript = player.AddComponent<shootBullets>();
-		gunScript.TimeBetweenFire = 0.2f;
-		gunScript.force = 30;
-		gunScript.bulletPrefab = bullet;
-		gunScript.gunEnd = flash.transform;
-		gunScript.gunGun = grip;
-		gunScript.gunTop = top;
-		gunScript.muzzleFlash = flash;
-		gunScript.muzzleLight = flash.AddComponent<Light>();
-		gunScript.Gun = gun.transform;
-		gunScript.gunShotSound = gun.AddComponent<AudioSource>();
-		gunScript.timeControllerPlayer = time;
-		gunScript.hitMask = (1 << level) | (1 << enemies);
-		gunScript.EnemiesLayer = 1 << enemies;
-
-		GUIText words = Make("TextOverlay").AddComponent<GUIText>();
-		words.gameObject.AddComponent<AudioSource>();
-		words.gameObject.AddComponent<TextOverlay>();
-		GUIText hints = Make("InstructionsOverlay").AddComponent<GUIText>();
-		hints.fontSize = 40;
-		hints.gameObject.AddComponent<InstructionsOverlay>();
-		Make("celownik").AddComponent<GUITexture>();
-		Make("Blackness").AddComponent<GUITexture>().enabled = false;
+		GameObject player = BuildLevel();
+		GUIText words = GameObject.Find("TextOverlay").GetComponent<GUIText>();
+		GUIText hints = GameObject.Find("InstructionsOverlay").GetComponent<GUIText>();
 		Make("NavPoint A").transform.position = new Vector3(-1, 0, 9);
 		Make("NavPoint B").transform.position = new Vector3(1, 0, 10);
 		GameObject.Find("NavPoint A").AddComponent<NavPoint>();
 		GameObject.Find("NavPoint B").AddComponent<NavPoint>();
 
-		Enemy guard = (Object.Instantiate(BuildGuard(enemies), new Vector3(0, 0, 18), Quaternion.LookRotation(Vector3.forward * -1, Vector3.up)) as GameObject).GetComponent<Enemy>();
+		Enemy guard = (Object.Instantiate(BuildGuard(LayerMask.NameToLayer("Enemy")), new Vector3(0, 0, 18), Quaternion.LookRotation(Vector3.forward * -1, Vector3.up)) as GameObject).GetComponent<Enemy>();
 
 		string shown = "", hint = "", state = "";
 		int loaded = Application.loadedLevel;
@@ -135,8 +57,110 @@ public static class Program {
 		System.Console.WriteLine("Level loaded: " + Application.loadedLevelName);
 	}
 
+	// What every level holds: the managers, the player, the overlays, the crosshair and the blackness.
+	public static GameObject BuildLevel() {
+		BuildManagers();
+		GameObject player = BuildPlayer(LayerMask.NameToLayer("Level"), LayerMask.NameToLayer("Enemy"));
+		BuildTextOverlay();
+		BuildInstructionsOverlay();
+		Make("celownik").AddComponent<GUITexture>();
+		Make("Blackness").AddComponent<GUITexture>().enabled = false;
+		return player;
+	}
+
+	// The managers of a level, on "ScriptsPlace"; they come first in a level.
+	public static GameObject BuildManagers() {
+		GameObject scripts = Make("ScriptsPlace");
+		scripts.AddComponent<AudioSource>();
+		scripts.AddComponent<LevelEnder>().isEndLevel = false;
+		scripts.AddComponent<MobManager>();
+		scripts.AddComponent<NavManager>();
+		ComboManager combo = scripts.AddComponent<ComboManager>();
+		combo.ComboCountFont = Resources.Load("Fonts/Roboto-Bold") as Font;
+		combo.ComboCutFont = Resources.Load("Fonts/Roboto-Thin") as Font;
+		scripts.AddComponent<MusicManager>();
+		return scripts;
+	}
+
+	// The player "Ziomboy" at (0, 1, 0) facing +z, with the camera, the gun in hand and the hitbox.
+	public static GameObject BuildPlayer(int level, int enemies) {
+		GameObject player = Make("Ziomboy", null, "Player");
+		player.layer = LayerMask.NameToLayer("PlayerController");
+		player.transform.position = new Vector3(0, 1, 0);
+		player.AddComponent<CharacterController>();
+		player.AddComponent<CharacterMotor>();
+		player.AddComponent<MouseLook>();
+		player.AddComponent<MeshRenderer>();
+		GameObject camera = Make("Main Camera", player.transform, "MainCamera");
+		camera.transform.position = new Vector3(0, 1.6f, 0);
+		camera.AddComponent<Camera>();
+		camera.AddComponent<GlowEffect>();
+		camera.AddComponent<ColorCorrectionCurves>();
+		camera.AddComponent<GrayscaleEffect>().enabled = false;
+		camera.AddComponent<Bloom>();
+		camera.AddComponent<MouseLook>();
+		camera.AddComponent<CameraAction>();
+		camera.AddComponent<GlowHitter>();
+		camera.AddComponent<LevelBeginner>();
+		camera.AddComponent<CameraShaker>();
+		Make("HITBOX", player.transform).AddComponent<PlayerHitByBullet>();
+
+		GameObject gun = Make("Pistolet", camera.transform);
+		GameObject grip = Make("Rekojesc", gun.transform);
+		Make("Spust", grip.transform).AddComponent<Animation>();
+		grip.AddComponent<Animation>();
+		GameObject top = Make("Gora", gun.transform);
+		top.AddComponent<MeshRenderer>();
+		top.AddComponent<Animation>();
+		GameObject flash = Make("Flash", gun.transform);
+		flash.AddComponent<MeshRenderer>();
+		flash.AddComponent<Animation>();
+		GameObject bullet = Make("Bullet");
+		Engine.MakePrefab(bullet);
+		bullet.AddComponent<Rigidbody>();
+		bullet.AddComponent<SphereCollider>();
+		bullet.AddComponent<BulletBehaviour>();
+
+		TimeController time = player.AddComponent<TimeController>();
+		time.GunFireTime = 0.3f;
+		time.LookAroundSens = 5;
+		time.TimeAccelerateSpeed = 10;
+		time.TimeDecelerateSpeed = 5;
+		time.cameraAngle = camera.transform;
+		time.filtr_reverb = player.AddComponent<AudioReverbFilter>();
+		shootBullets gunScript = player.AddComponent<shootBullets>();
+		gunScript.TimeBetweenFire = 0.2f;
+		gunScript.force = 30;
+		gunScript.bulletPrefab = bullet;
+		gunScript.gunEnd = flash.transform;
+		gunScript.gunGun = grip;
+		gunScript.gunTop = top;
+		gunScript.muzzleFlash = flash;
+		gunScript.muzzleLight = flash.AddComponent<Light>();
+		gunScript.Gun = gun.transform;
+		gunScript.gunShotSound = gun.AddComponent<AudioSource>();
+		gunScript.timeControllerPlayer = time;
+		gunScript.hitMask = (1 << level) | (1 << enemies);
+		gunScript.EnemiesLayer = 1 << enemies;
+		return player;
+	}
+
+	public static GUIText BuildTextOverlay() {
+		GUIText words = Make("TextOverlay").AddComponent<GUIText>();
+		words.gameObject.AddComponent<AudioSource>();
+		words.gameObject.AddComponent<TextOverlay>();
+		return words;
+	}
+
+	public static GUIText BuildInstructionsOverlay() {
+		GUIText hints = Make("InstructionsOverlay").AddComponent<GUIText>();
+		hints.fontSize = 40;
+		hints.gameObject.AddComponent<InstructionsOverlay>();
+		return hints;
+	}
+
 	// A guard as its prefab holds it: body, ragdoll root with the glasses, gun and muzzle flash.
-	static GameObject BuildGuard(int layer) {
+	public static GameObject BuildGuard(int layer) {
 		GameObject guard = Make("Guard");
 		Engine.MakePrefab(guard);
 		guard.layer = layer;

@@ -5,7 +5,7 @@ using Xunit;
 public class OverlayTests : SceneTest {
 	[Fact]
 	public void TextOverlayShowsEachWordForItsDurationThenClears() {
-		GUIText text = MakeTextOverlay();
+		GUIText text = Program.BuildTextOverlay();
 		Engine.Step(0.02f);
 		TextOverlay.Display(new[] { "SUPER", "HOT" }, 0.5f, TextOverlayFonts.RobotoBold, new Color(1, 0, 0, 1));
 		List<string> shown = new List<string>();

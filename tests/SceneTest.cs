@@ -1,11 +1,15 @@
+using System.Linq;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test begins from an empty scene and plays the engine's part with Engine.Step.
+/// Each test begins from an empty scene and plays the engine's part with Engine.Step, building
+/// objects with the example's builders.
 /// </summary>
 public abstract class SceneTest {
+	protected GameObject guardPrefab;
+
 	protected SceneTest() {
 		Engine.Clear();
 	}
@@ -16,14 +20,28 @@ public abstract class SceneTest {
 		}
 	}
 
-	protected static T Add<T>(string name) where T : Component {
-		return new GameObject(name).AddComponent<T>();
+	// The example's level; the player holds forward, so time runs at its full rate.
+	protected static GameObject Level() {
+		Input.SetAxis("Vertical", 1);
+		return Program.BuildLevel();
 	}
 
-	protected static GUIText MakeTextOverlay() {
-		GUIText text = Add<GUIText>("TextOverlay");
-		text.gameObject.AddComponent<AudioSource>();
-		text.gameObject.AddComponent<TextOverlay>();
-		return text;
+	protected Enemy Guard(Vector3 at, Vector3 facing) {
+		if (guardPrefab == null) {
+			guardPrefab = Program.BuildGuard(LayerMask.NameToLayer("Enemy"));
+		}
+		return ((GameObject)Object.Instantiate(guardPrefab, at, Quaternion.LookRotation(facing, Vector3.up))).GetComponent<Enemy>();
+	}
+
+	protected static T[] Found<T>() where T : Component {
+		return Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+	}
+
+	protected static GameObject Box(string name, string layer, Vector3 at, Vector3 size) {
+		GameObject box = Program.Make(name);
+		box.layer = LayerMask.NameToLayer(layer);
+		box.transform.position = at;
+		box.AddComponent<BoxCollider>().size = size;
+		return box;
 	}
 }
