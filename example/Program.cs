@@ -10,7 +10,10 @@ public static class Program {
 	public static GameObject Make(string name, Transform parent = null, string tag = "Untagged") {
 		GameObject g = new GameObject(name);
 		g.tag = tag;
-		g.transform.parent = parent;
+		if (parent != null) {
+			g.transform.parent = parent;
+			g.transform.position = parent.position;
+		}
 		return g;
 	}
 

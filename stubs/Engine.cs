@@ -17,7 +17,8 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
 		static readonly List<Routine> routines = new List<Routine>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-		static int frame;
+		static int frame, calls;
+		static double frameStart;
 
 		class Routine
 		{
@@ -31,7 +32,9 @@ namespace UnityEngine
 		public static void Step(float seconds)
 		{
 			frame++;
-			Time.realtimeSinceStartup += seconds;
+			calls = 0;
+			frameStart += seconds;
+			Time.realtimeSinceStartup = (float)frameStart;
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.time += Time.deltaTime;
 			foreach (MonoBehaviour s in Scripts())
@@ -78,7 +81,8 @@ namespace UnityEngine
 		{
 			ClearScene();
 			objects.Clear();
-			frame = 0;
+			frame = calls = 0;
+			frameStart = 0;
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0;
 			Time.timeScale = 1;
 			Time.fixedDeltaTime = 0.02f;
@@ -130,6 +134,8 @@ namespace UnityEngine
 				methods[key] = method;
 			}
 			if (method == null) return;
+			// Real time moves on while scripts run: ten microseconds a message.
+			Time.realtimeSinceStartup = (float)(frameStart + ++calls * 1e-5);
 			try
 			{
 				method.Invoke(script, method.GetParameters().Length == 0 ? null : new[] { value });
@@ -333,6 +339,11 @@ namespace UnityEngine
 		// The scene is cleared at the end of the frame; the host builds the next level.
 		public static void LoadLevel(int index)
 		{
+			if (index < 0 || index >= levels.Length)
+			{
+				Debug.Log("Level " + index + " is not in the build");
+				return;
+			}
 			loadedLevel = index;
 			loadedLevelName = levels[index];
 			loading = true;

@@ -12,6 +12,8 @@ public abstract class SceneTest {
 
 	protected SceneTest() {
 		Engine.Clear();
+		// The game's static state outlives a level: a shake an earlier test left running ends at once.
+		CameraShaker.Shake(0, false, false, false);
 	}
 
 	protected static void Run(float seconds, float frame = 1 / 60f) {
@@ -20,10 +22,20 @@ public abstract class SceneTest {
 		}
 	}
 
-	// The example's level; the player holds forward, so time runs at its full rate.
-	protected static GameObject Level() {
+	protected static void Click(int button = 0) {
+		Input.SetMouseButton(button, true);
+		Engine.Step(1 / 60f);
+		Input.SetMouseButton(button, false);
+		Engine.Step(1 / 60f);
+	}
+
+	// The example's level; the player holds forward, so time runs at its full rate, and unless
+	// asked the level does not end when no guard is left.
+	protected static GameObject Level(bool ends = false) {
 		Input.SetAxis("Vertical", 1);
-		return Program.BuildLevel();
+		GameObject player = Program.BuildLevel();
+		GameObject.Find("ScriptsPlace").GetComponent<LevelEnder>().enabled = ends;
+		return player;
 	}
 
 	protected Enemy Guard(Vector3 at, Vector3 facing) {
