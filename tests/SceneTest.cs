@@ -12,8 +12,10 @@ public abstract class SceneTest {
 
 	protected SceneTest() {
 		Engine.Clear();
-		// The game's static state outlives a level: a shake an earlier test left running ends at once.
+		// The game's static state outlives a level: a shake or text effects an earlier test left
+		// running end at once.
 		CameraShaker.Shake(0, false, false, false);
+		TextOverlay.textEffectsActive = false;
 	}
 
 	protected static void Run(float seconds, float frame = 1 / 60f) {
