@@ -196,16 +196,12 @@ namespace UnityEngine
 
 	public enum RenderTextureFormat { ARGB32 }
 
+	// Nothing is drawn here, so it holds no pixels.
 	public class RenderTexture : Texture
 	{
 		public static RenderTexture active;
-		public readonly int width, height;
 
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { }
 	}
 
 	public class Material : Object
