@@ -23,10 +23,8 @@ public static class Program {
 		GameObject player = BuildLevel();
 		GUIText words = GameObject.Find("TextOverlay").GetComponent<GUIText>();
 		GUIText hints = GameObject.Find("InstructionsOverlay").GetComponent<GUIText>();
-		Make("NavPoint A").transform.position = new Vector3(-1, 0, 9);
-		Make("NavPoint B").transform.position = new Vector3(1, 0, 10);
-		GameObject.Find("NavPoint A").AddComponent<NavPoint>();
-		GameObject.Find("NavPoint B").AddComponent<NavPoint>();
+		BuildWaypoint(new Vector3(-1, 0, 9));
+		BuildWaypoint(new Vector3(1, 0, 10));
 
 		Enemy guard = (Object.Instantiate(BuildGuard(LayerMask.NameToLayer("Enemy")), new Vector3(0, 0, 18), Quaternion.LookRotation(Vector3.forward * -1, Vector3.up)) as GameObject).GetComponent<Enemy>();
 
@@ -146,6 +144,12 @@ public static class Program {
 		gunScript.hitMask = (1 << level) | (1 << enemies);
 		gunScript.EnemiesLayer = 1 << enemies;
 		return player;
+	}
+
+	public static NavPoint BuildWaypoint(Vector3 at) {
+		GameObject point = Make("NavPoint");
+		point.transform.position = at;
+		return point.AddComponent<NavPoint>();
 	}
 
 	public static GUIText BuildTextOverlay() {

@@ -6,16 +6,10 @@ using Xunit;
 public class GuardTests : SceneTest {
 	static readonly Vector3 Back = new Vector3(0, 0, -1);
 
-	static NavPoint Waypoint(Vector3 at) {
-		GameObject point = Program.Make("NavPoint");
-		point.transform.position = at;
-		return point.AddComponent<NavPoint>();
-	}
-
 	[Fact]
 	public void GuardWandersToAWaypointThenSpotsAndShootsThePlayer() {
 		GameObject player = Level();
-		Waypoint(new Vector3(2, 0, 8));
+		Program.BuildWaypoint(new Vector3(2, 0, 8));
 		Enemy guard = Guard(new Vector3(0, 0, 12), Vector3.forward);
 		Run(3);
 		Assert.Equal(Enemy.AiState.Wander, guard.CurrentState);
@@ -155,8 +149,8 @@ public class GuardTests : SceneTest {
 	[Fact]
 	public void AttackAlertsWanderingAndIdleGuardsWithinHearingRange() {
 		Level();
-		Waypoint(new Vector3(20, 0, 20));
-		Waypoint(new Vector3(40, 0, 40));
+		Program.BuildWaypoint(new Vector3(20, 0, 20));
+		Program.BuildWaypoint(new Vector3(40, 0, 40));
 		Enemy attacker = Guard(new Vector3(0, 0, 6), Back);
 		Enemy near = Guard(new Vector3(10, 0, 6), Vector3.forward);
 		Enemy idle = Guard(new Vector3(5, 0, 8), Vector3.forward);
