@@ -12,12 +12,6 @@ public class Decals : MonoBehaviour {
 	}
 
     void OnCollisionEnter(Collision collision) {
-        // Prefabs are loaded on the first collision and cached.
-        if(ParticlesPrefab == null) {
-            ParticlesPrefab = Resources.Load("Prefabs/WallParticles") as GameObject;
-            WallDecalPrefab = Resources.Load("Prefabs/WallDecal") as GameObject;
-        }
-
         if(collision.gameObject.tag == "PlayerBullet" || collision.gameObject.tag == "EnemyBullet") {
             // Only the first contact point is used.
             ContactPoint contact = collision.contacts[0];
@@ -26,6 +20,12 @@ public class Decals : MonoBehaviour {
     }
 
     public void SpawnDecal(Vector3 point, Vector3 normal) {
+        // Prefabs are loaded on first use and cached.
+        if(ParticlesPrefab == null) {
+            ParticlesPrefab = Resources.Load("Prefabs/WallParticles") as GameObject;
+            WallDecalPrefab = Resources.Load("Prefabs/WallDecal") as GameObject;
+        }
+
         // Turns the prefab's down axis onto the normal. Particles sit 0.01 and decals 0.03 against
         // the normal from the hit point.
         Quaternion rot = Quaternion.FromToRotation(Vector3.down, normal);

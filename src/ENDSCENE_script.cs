@@ -45,9 +45,7 @@ public class ENDSCENE_script : MonoBehaviour {
 			TextOverlay.txt.color = new Color(1f, 1f, 0.4f, 0.5f);
 		}
 
-		// True on every frame the button is held, not just the press, so the page can be opened
-		// again on each of those frames.
-		if(Input.GetMouseButton(0)) {
+		if(Input.GetMouseButtonDown(0)) {
 			if(!Screen.lockCursor) {
 				Screen.lockCursor = true;
 			}

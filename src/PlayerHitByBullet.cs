@@ -25,8 +25,7 @@ public class PlayerHitByBullet : MonoBehaviour {
 
     void Update() {
 
-        // Falling below this height counts as death; DyingEffect runs again every frame the body
-        // stays below it.
+        // Falling below this height counts as death; DyingEffect plays once per death.
         if (transform.parent.transform.position.y < -3f)
         {
             DyingEffect();
@@ -50,6 +49,8 @@ public class PlayerHitByBullet : MonoBehaviour {
     /// level when the fade completes.
     /// </summary>
     private void DyingEffect() {
+		if (dying) return;
+		dying = true;
 		GameObject player = GameObject.Find("Ziomboy");
 		player.GetComponent<MouseLook>().enabled = false;
 		player.GetComponent<CharacterMotor>().enabled = false;

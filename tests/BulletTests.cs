@@ -67,6 +67,20 @@ public class BulletTests : SceneTest {
 		Assert.Equal(decal, GameObject.Find("WallDecal(Clone)") != null);
 	}
 
+	[Fact]
+	public void ShotAtAWallCloseToTheMuzzleLeavesADecalOnIt() {
+		shootBullets gun = Level().GetComponent<shootBullets>();
+		Engine.Step(1 / 60f);
+		gun.PickupGun();
+		Click();
+		Run(0.4f);
+		Box("Wall", "Level", gun.gunEnd.position + new Vector3(0, 0, 1.75f), new Vector3(4, 4, 0.5f)).AddComponent<Decals>();
+		Click();
+		Assert.Equal("PlayerBullet", Found<BulletBehaviour>()[0].tag);
+		Assert.NotNull(GameObject.Find("WallParticles(Clone)"));
+		Assert.NotNull(GameObject.Find("WallDecal(Clone)"));
+	}
+
 	[Theory]
 	[InlineData(5f, 1f, true, false, true)] // fast enough
 	[InlineData(3f, 1f, true, false, false)] // too slow

@@ -198,8 +198,15 @@ public class PlayerTests : SceneTest {
 		GameObject.Find("HITBOX").SendMessage("OnTriggerEnter", bullet.collider);
 		Run(1);
 		Assert.True(player.GetComponent<MouseLook>().enabled);
+		// Held below the fall height, the death plays once: one ramp and one camera move.
+		Transform camera = GameObject.Find("Main Camera").transform;
+		Vector3 seen = camera.position - player.transform.position;
 		player.transform.position = new Vector3(0, -4, 0);
-		Run(1);
+		Run(0.4f);
+		Assert.InRange(camera.GetComponent<GrayscaleEffect>().rampOffset, 0.4f, 0.6f);
+		Run(0.3f);
+		Assert.InRange((camera.position - player.transform.position - seen).magnitude, 1.1f, 1.35f);
+		Run(0.3f);
 		Assert.Null(GameObject.Find("Ziomboy"));
 	}
 

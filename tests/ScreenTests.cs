@@ -66,9 +66,16 @@ public class ScreenTests : SceneTest {
 		Assert.True(hint.transform.position == new Vector3(0.5f, 0.5f, 0));
 		Assert.Equal(0.4f, words.color.b, 3);
 		Assert.Null(Application.openedURL);
-		Click();
+		// The button held for three frames opens the page once.
+		System.IO.TextWriter output = System.Console.Out;
+		System.IO.StringWriter written = new System.IO.StringWriter();
+		System.Console.SetOut(written);
+		Input.SetMouseButton(0, true);
+		Run(3 / 60f);
+		System.Console.SetOut(output);
 		Assert.True(Screen.lockCursor);
 		Assert.Equal("https://crowdfunding.example/projects/campaign", Application.openedURL);
+		Assert.Single(written.ToString().Split('\n'), line => line.StartsWith("OpenURL:"));
 	}
 
 	static void Press(KeyCode key) {
