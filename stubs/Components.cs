@@ -107,7 +107,7 @@ namespace UnityEngine
 		public void ForceStateNormalizedTime(float time) { normalizedTime = time; }
 	}
 
-	// Walks straight toward its destination at speed; every point is walkable.
+	// Walks straight toward its destination at speed, facing where it walks; every point is walkable.
 	public class NavMeshAgent : Behaviour
 	{
 		public float speed = 3.5f;
@@ -131,6 +131,8 @@ namespace UnityEngine
 			Vector3 way = destination - transform.position;
 			Vector3 step = way.normalized * Math.Min(speed * deltaTime, way.magnitude);
 			transform.position += step;
+			// Faces where it walks, turning about the vertical axis only.
+			if (step.x != 0 || step.z != 0) transform.rotation = Quaternion.LookRotation(new Vector3(step.x, 0, step.z), Vector3.up);
 			velocity = step / deltaTime;
 		}
 	}

@@ -426,7 +426,8 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
 		// Reads Resources/PATH.asset beside the game: the first line names the asset type, and for a
-		// GameObject each further line a component to put on it. Null where there is none.
+		// GameObject each further line a component to put on it, or, written CHILD/Component, on a
+		// child named CHILD. Null where there is none.
 		public static Object Load(string path)
 		{
 			if (loaded.ContainsKey(path)) return loaded[path];
@@ -438,7 +439,12 @@ namespace UnityEngine
 			{
 				GameObject g = new GameObject(Path.GetFileName(path));
 				Engine.MakePrefab(g);
-				foreach (string component in lines.Skip(1)) g.AddComponent(component);
+				foreach (string[] part in lines.Skip(1).Select(l => l.Split('/')))
+				{
+					Transform on = part.Length == 1 ? g.transform : g.transform.Find(part[0]);
+					if (on == null) (on = new GameObject(part[0]).transform).parent = g.transform;
+					on.gameObject.AddComponent(part[part.Length - 1]);
+				}
 				asset = g;
 			}
 			else

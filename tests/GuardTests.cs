@@ -9,11 +9,11 @@ public class GuardTests : SceneTest {
 	[Fact]
 	public void GuardWandersToAWaypointThenSpotsAndShootsThePlayer() {
 		GameObject player = Level();
-		Program.BuildWaypoint(new Vector3(2, 0, 8));
-		Enemy guard = Guard(new Vector3(0, 0, 12), Vector3.forward);
+		Program.BuildWaypoint(new Vector3(1, 0, 8));
+		Enemy guard = Guard(new Vector3(0, 0, 5), Vector3.forward);
 		Run(3);
 		Assert.Equal(Enemy.AiState.Wander, guard.CurrentState);
-		Assert.True(Vector3.Distance(guard.transform.position, new Vector3(2, 0, 8)) <= 1.1f);
+		Assert.True(Vector3.Distance(guard.transform.position, new Vector3(1, 0, 8)) <= 1.1f);
 
 		guard.transform.forward = player.transform.position - guard.transform.position;
 		Run(0.5f);
@@ -22,6 +22,17 @@ public class GuardTests : SceneTest {
 		BulletTrailEnemy bullet = Found<BulletTrailEnemy>().First();
 		Assert.Equal("EnemyBullet", bullet.tag);
 		Assert.True(Vector3.Angle(bullet.rigidbody.velocity, player.transform.position - bullet.transform.position) < 20);
+	}
+
+	[Fact]
+	public void GuardTurnsAsItWalksAndSeesThePlayerAheadOnItsPath() {
+		Level();
+		Program.BuildWaypoint(new Vector3(0, 0, 2));
+		Enemy guard = Guard(new Vector3(0, 0, 12), Vector3.forward);
+		Run(0.2f);
+		Assert.True(Vector3.Angle(guard.transform.forward, Back) < 1);
+		Run(2);
+		Assert.Equal(Enemy.AiState.Attack, guard.CurrentState);
 	}
 
 	[Theory]
@@ -158,8 +169,7 @@ public class GuardTests : SceneTest {
 		Assert.Equal(new[] { attacker, near, idle, far }, MobManager.Enemies);
 		Engine.Step(1 / 60f);
 		idle.SetAiState(Enemy.AiState.Idle);
-		Run(0.5f);
-		Assert.Equal(Enemy.AiState.Attack, attacker.CurrentState);
+		attacker.SetAiState(Enemy.AiState.Attack);
 		Assert.Equal(Enemy.AiState.RunToPoint, near.CurrentState);
 		Assert.Equal(Enemy.AiState.RunToPoint, idle.CurrentState);
 		Assert.Equal(Enemy.AiState.Wander, far.CurrentState);

@@ -100,11 +100,14 @@ public class PlayerTests : SceneTest {
 	}
 
 	[Fact]
-	public void PickupTriggerHandsTheGunOverOnceAndIsRemoved() {
+	public void GunAKilledGuardDropsIsPickedUpOnceAndRemoved() {
 		GameObject player = Level();
-		GameObject pickup = Program.Make("Gun Pickup");
-		GameObject zone = Program.Make("Zone", pickup.transform);
-		zone.AddComponent<gunpickupcollider>();
+		Enemy guard = Guard(new Vector3(0, 0, 6), Vector3.forward);
+		Engine.Step(1 / 60f);
+		GameObject bullet = Program.Make("Bullet", null, "PlayerBullet");
+		guard.ragdollRoot.SendMessage("OnCollisionEnter", new Collision(bullet, Vector3.forward, new ContactPoint(new Vector3(0, 1, 6), -Vector3.forward)));
+		GameObject pickup = GameObject.Find("Gun Pickup(Clone)");
+		GameObject zone = Found<gunpickupcollider>().Single().gameObject;
 		Run(0.2f);
 		player.GetComponent<shootBullets>().PickupGun();
 		zone.SendMessage("OnTriggerStay", player.collider);

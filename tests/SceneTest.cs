@@ -4,14 +4,15 @@ using UnityEngine;
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test begins from an empty scene and plays the engine's part with Engine.Step, building
-/// objects with the example's builders.
+/// Each test begins from an empty scene and the same random seed, and plays the engine's part
+/// with Engine.Step, building objects with the example's builders.
 /// </summary>
 public abstract class SceneTest {
 	protected GameObject guardPrefab;
 
 	protected SceneTest() {
 		Engine.Clear();
+		Random.seed = 0;
 		// The game's static state outlives a level: a shake or text effects an earlier test left
 		// running end at once.
 		CameraShaker.Shake(0, false, false, false);
