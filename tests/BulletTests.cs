@@ -69,11 +69,7 @@ public class BulletTests : SceneTest {
 
 	[Fact]
 	public void ShotAtAWallCloseToTheMuzzleLeavesADecalOnIt() {
-		shootBullets gun = Level().GetComponent<shootBullets>();
-		Engine.Step(1 / 60f);
-		gun.PickupGun();
-		Click();
-		Run(0.4f);
+		shootBullets gun = ArmedPlayer();
 		Box("Wall", "Level", gun.gunEnd.position + new Vector3(0, 0, 1.75f), new Vector3(4, 4, 0.5f)).AddComponent<Decals>();
 		Click();
 		Assert.Equal("PlayerBullet", Found<BulletBehaviour>()[0].tag);

@@ -3,16 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class PlayerTests : SceneTest {
-	// The level with a started player holding a gun; the click that locks the cursor is spent.
-	shootBullets ArmedPlayer() {
-		shootBullets gun = Level().GetComponent<shootBullets>();
-		Engine.Step(1 / 60f);
-		Click();
-		Assert.True(gun.PickupGun());
-		Run(0.4f);
-		return gun;
-	}
-
 	[Fact]
 	public void FirstClickLocksTheCursorThenEachClickFiresAPlayerBulletAndAlertsGuardsNearby() {
 		shootBullets gun = Level().GetComponent<shootBullets>();

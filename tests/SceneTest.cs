@@ -41,6 +41,16 @@ public abstract class SceneTest {
 		return player;
 	}
 
+	// The level with a started player holding a gun; the click that locks the cursor is spent.
+	protected static shootBullets ArmedPlayer() {
+		shootBullets gun = Level().GetComponent<shootBullets>();
+		Engine.Step(1 / 60f);
+		Click();
+		gun.PickupGun();
+		Run(0.4f);
+		return gun;
+	}
+
 	protected Enemy Guard(Vector3 at, Vector3 facing) {
 		if (guardPrefab == null) {
 			guardPrefab = Program.BuildGuard(LayerMask.NameToLayer("Enemy"));
