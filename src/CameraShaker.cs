@@ -18,6 +18,7 @@ public class CameraShaker : MonoBehaviour {
 	private static float timer;
 	private static bool shaking = false;
 	private static bool x,y,z;
+	private static Vector3 applied; // the offset this shake has put on the camera
 	
 	private float realTimeCounter;
 	
@@ -25,6 +26,7 @@ public class CameraShaker : MonoBehaviour {
 	void Start () {
 		// Requires an object tagged MainCamera in the scene.
 		_camera = GameObject.FindGameObjectWithTag("MainCamera").transform;	
+		applied = Vector3.zero;
 	}
 	
 	// Update is called once per frame
@@ -44,9 +46,10 @@ public class CameraShaker : MonoBehaviour {
 				//movement
 				if(currentStep != shakeSteps){
 					// With 6 steps, step 1 gives sin(0.314) ≈ 0.31 and step 5 gives sin(1.57) ≈ 1.
-					// Each step adds to the current rotation, so steps accumulate.
+					// Each step replaces the last step's offset, so steps don't accumulate.
 					float sin = Mathf.Sin((1.57f)/(shakeSteps-currentStep));
-					_camera.rotation = Quaternion.Euler(a*shakeMultiplier*sin+_camera.rotation.eulerAngles.x, b*shakeMultiplier*sin+_camera.rotation.eulerAngles.y, c*shakeMultiplier*sin+_camera.rotation.eulerAngles.z);
+					_camera.rotation = Quaternion.Euler(a*shakeMultiplier*sin-applied.x+_camera.rotation.eulerAngles.x, b*shakeMultiplier*sin-applied.y+_camera.rotation.eulerAngles.y, c*shakeMultiplier*sin-applied.z+_camera.rotation.eulerAngles.z);
+					applied = new Vector3(a, b, c)*shakeMultiplier*sin;
 					currentStep++;
 				} else {
 					// After the last step, the next frame picks a new random direction.
@@ -56,6 +59,9 @@ public class CameraShaker : MonoBehaviour {
 				timer += Time.realtimeSinceStartup-realTimeCounter;
 			} else {
 				shaking = false;
+				// Takes the last offset back, so the camera ends where the shake found it.
+				_camera.rotation = Quaternion.Euler(_camera.rotation.eulerAngles - applied);
+				applied = Vector3.zero;
 				Debug.Log(_camera.rotation + " reset");
 			}
 			

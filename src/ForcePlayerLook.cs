@@ -30,8 +30,6 @@ public class ForcePlayerLook : MonoBehaviour {
 			}
 			
 			// Each Euler angle moves linearly toward (100, 15, 0); from x = 10, halfway gives 55.
-			// eulerAngles run 0 to 360, so a start of 350 sweeps down through 225 rather than
-			// wrapping.
 			cam.rotation = Quaternion.Euler(new Vector3(startRotation.x + (100 - startRotation.x) * lerper, startRotation.y + (15 - startRotation.y) * lerper, startRotation.z + (0 - startRotation.z) * lerper));
 			// Re-applied every frame so the look and movement scripts stay off for the whole turn.
 			GameObject.FindWithTag("Player").GetComponent<MouseLook>().minimumX = -90;
@@ -54,6 +52,11 @@ public class ForcePlayerLook : MonoBehaviour {
 
 			doing = true;
 			startRotation = cam.rotation.eulerAngles;
+			// eulerAngles run 0 to 360; past 180 they count as negative, so a start of 350 turns
+			// from -10 the short way.
+			if(startRotation.x > 180) startRotation.x -= 360;
+			if(startRotation.y > 180) startRotation.y -= 360;
+			if(startRotation.z > 180) startRotation.z -= 360;
 			timeStarted = Time.realtimeSinceStartup;
 			GameObject.FindWithTag("Player").GetComponent<MouseLook>().minimumY = -90;
 

@@ -129,10 +129,12 @@ public class FinalLevelTests : SceneTest {
 		Assert.True(player.transform.position == new Vector3(0, 1, 0));
 		Assert.True(GameObject.Find("Blackness").guiTexture.enabled);
 
+		// Looking a little up and left, the camera turns the short way: halfway is (45, -2.5, 0).
+		Transform camera = GameObject.Find("Main Camera").transform;
+		camera.rotation = Quaternion.Euler(-10, -20, 0);
 		look.gameObject.SendMessage("OnTriggerEnter", player.collider);
 		Run(0.6f);
-		Transform camera = GameObject.Find("Main Camera").transform;
-		Assert.InRange(Quaternion.Angle(camera.rotation, Quaternion.Euler(100, 15, 0)), 10, 80);
+		Assert.True(Quaternion.Angle(camera.rotation, Quaternion.Euler(45, -2.5f, 0)) < 3);
 		Run(0.7f);
 		Assert.True(Quaternion.Angle(camera.rotation, Quaternion.Euler(100, 15, 0)) < 1);
 		Assert.False(player.GetComponent<MouseLook>().enabled);

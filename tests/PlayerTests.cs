@@ -219,6 +219,8 @@ public class PlayerTests : SceneTest {
 		Assert.True(Quaternion.Angle(Quaternion.identity, camera.transform.rotation) > 0.1f);
 		Run(0.5f);
 		Assert.Equal(1, camera.transform.position.z, 3);
+		// The shake is over and the camera is back where it was.
+		Assert.True(Quaternion.Angle(Quaternion.identity, camera.transform.rotation) < 0.01f);
 		Quaternion still = camera.transform.rotation;
 		Run(0.2f);
 		Assert.True(still.eulerAngles == camera.transform.rotation.eulerAngles);
