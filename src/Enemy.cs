@@ -189,8 +189,8 @@ public class Enemy : MonoBehaviour
                     else
                     {
                         Vector3 deltaPlayer = Player.transform.position - prevPlayerPosition;
-                        // Speed measured since the previous shot; the sample is updated only when
-                        // a shot fires, so this spans the whole gap between shots.
+                        // Speed measured since the previous shot or the start of the attack; the
+                        // sample is updated only then, so this spans the whole gap between shots.
                         float playerVelocity = Vector3.Distance(Player.transform.position, prevPlayerPosition) / (Time.time - prevPlayerPositionSampleTime);
                         float distance = Vector3.Distance(Player.transform.position, transform.position);
                         float eta = distance / bulletSpeed;
@@ -350,8 +350,8 @@ public class Enemy : MonoBehaviour
         if (NavManager.NavPoints.Count == 0)
             return;
         int select = 0;
-        // Random.value can equal 1, which would give an index equal to Count.
-        select = (int)(Random.value * NavManager.NavPoints.Count);
+        // Int Random.Range excludes the max, so the index stays below Count.
+        select = Random.Range(0, NavManager.NavPoints.Count);
         Vector3 destination = new Vector3(NavManager.NavPoints[select].transform.position.x, NavManager.NavPoints[select].transform.position.y, NavManager.NavPoints[select].transform.position.z);
         SetDestination(destination);
     }
@@ -480,6 +480,9 @@ public class Enemy : MonoBehaviour
                 if (PreviousState != AiState.Attack)
                 {
                     MobManager.NotfifyNearby(this);
+                    // The lead shot's first position sample is taken here.
+                    prevPlayerPosition = Player.transform.position;
+                    prevPlayerPositionSampleTime = Time.time;
                 }
 
 
@@ -546,14 +549,14 @@ public class Enemy : MonoBehaviour
 		
 		if (!aRemoveGun)
 		{
-			GameObject x = Instantiate(Resources.Load("Prefabs/Gun Pickup") , GunModel.transform.position , new Quaternion (90,180,180,0) ) as GameObject;
+			GameObject x = Instantiate(Resources.Load("Prefabs/Gun Pickup") , GunModel.transform.position , Quaternion.Euler (90,180,180) ) as GameObject;
 			x.rigidbody.AddForce(new Vector3(Random.value * 1.5f, Random.value * 1.5f, Random.value * 1.5f),ForceMode.VelocityChange);
             x.rigidbody.AddTorque(new Vector3(1, 0.2f, 0.5f), ForceMode.VelocityChange);
 		}
 
 		if (!GameObject.Find("ScriptsPlace").GetComponent<LevelEnder>().isEndLevel)
 		{
-			GameObject x = Instantiate(Resources.Load("Prefabs/okulary") , Glasses.transform.position , Glasses.localRotation ) as GameObject;
+			GameObject x = Instantiate(Resources.Load("Prefabs/okulary") , Glasses.transform.position , Glasses.rotation ) as GameObject;
 			x.rigidbody.AddForce(new Vector3(Random.value * 0.1f, Random.value *0.1f, Random.value *0.1f),ForceMode.VelocityChange);
 			x.rigidbody.AddTorque(new Vector3(.5f,.1f,.25f), ForceMode.VelocityChange);
 			Glasses.gameObject.SetActive(false);
@@ -576,7 +579,7 @@ public class Enemy : MonoBehaviour
         queuedTorque = new Vector3(100, 200, 0);
 
 
-        GameObject blood = Instantiate(BloodPrefab, kickPoint, new Quaternion(0, 0, 0, 0)) as GameObject;
+        GameObject blood = Instantiate(BloodPrefab, kickPoint, Quaternion.identity) as GameObject;
         blood.transform.parent = ragdollRoot.gameObject.transform;
         Destroy(blood, 5.0f);
 

@@ -56,7 +56,7 @@ public class PlayerHitByBullet : MonoBehaviour {
 		player.GetComponent<CharacterMotor>().enabled = false;
 		_camera.GetComponent<MouseLook>().enabled = false;
 		_cameraAction.Move(new Vector3(-0.5f, -1f, 0.5f), grayscaleDuration - 0.2f, "easeinoutback");
-		_cameraAction.Rotate(new Vector3(_camera.transform.rotation.x, _camera.transform.rotation.y + 20, _camera.transform.rotation.z), grayscaleDuration, "easeinoutcubic");
+		_cameraAction.Rotate(new Vector3(0, 20, 0), grayscaleDuration, "easeinoutcubic");
 		if (!_grayscale.enabled) {
 			_grayscale.enabled = true;
 		}

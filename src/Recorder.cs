@@ -101,9 +101,8 @@ public class Recorder : MonoBehaviour {
 			};
 
 			Combo.ComboEnd += delegate() {
-				// Ends about 300 ms after the last combo kill; this value is not wrapped to
-				// FrameCount.
-				playbackEndFrame = lastKillFrame + 300 / FrameDistanceInMs;
+				// Ends about 300 ms after the last combo kill, wrapped into the ring.
+				playbackEndFrame = (lastKillFrame + 300 / FrameDistanceInMs) % FrameCount;
 				showCombo = true;
 				theMomentComboEnded = Time.realtimeSinceStartup;
 			};
@@ -245,7 +244,7 @@ public class Recorder : MonoBehaviour {
 			currentPlayingFrame++;
 			
 			// If we're just about to reached the last user playback frame (best at front) and not looping, hide the display
-			if (currentPlayingFrame == playbackEndFrame && !Loop) {
+			if (currentPlayingFrame % renderTextures.Count == playbackEndFrame && !Loop) {
 				HideDisplay();
 			}
 			
