@@ -77,34 +77,26 @@ namespace UnityEngine
 
 	public class Light : Behaviour { }
 
-	// Remembers the clip it plays and since when.
+	// Remembers the clip it plays; with no animation to sample, a rewind has nothing to reset.
 	public class Animation : Behaviour
 	{
 		public string clip;
 		public string playing;
-		public float startTime;
 
 		public void Play() { Play(clip); }
-
-		public void Play(string animation)
-		{
-			playing = animation;
-			startTime = Time.time;
-		}
-
-		public void Rewind() { startTime = Time.time; }
-		public void Rewind(string animation) { if (playing == animation) Rewind(); }
+		public void Play(string animation) { playing = animation; }
+		public void Rewind() { }
+		public void Rewind(string animation) { }
 		public void Stop() { playing = null; }
 	}
 
 	public class Animator : Behaviour
 	{
 		public Dictionary<string, object> parameters = new Dictionary<string, object>();
-		public float normalizedTime;
 
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public void ForceStateNormalizedTime(float time) { normalizedTime = time; }
+		public void ForceStateNormalizedTime(float time) { }
 	}
 
 	// Walks straight toward its destination at speed, facing where it walks; every point is walkable.

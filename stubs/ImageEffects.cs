@@ -10,13 +10,9 @@ public class GlowEffect : MonoBehaviour
 public class ColorCorrectionCurves : MonoBehaviour
 {
 	public AnimationCurve redChannel, greenChannel, blueChannel, zCurve;
-	public float[] zRamp = new float[256];
 
-	// Bakes the depth curve into the ramp the renderer would sample.
-	public void UpdateParameters()
-	{
-		for (int i = 0; i < zRamp.Length; i++) zRamp[i] = zCurve.Evaluate(i / 255f);
-	}
+	// The renderer would bake the curves here; without one there is nothing to bake.
+	public void UpdateParameters() { }
 }
 
 public class GrayscaleEffect : MonoBehaviour

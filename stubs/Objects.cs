@@ -204,7 +204,6 @@ namespace UnityEngine
 		internal readonly List<Transform> children = new List<Transform>();
 
 		public Vector3 localScale { get; set; } = Vector3.one;
-		public Quaternion localRotation { get { return localRot; } }
 
 		public Vector3 position
 		{
