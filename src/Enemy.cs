@@ -162,12 +162,12 @@ public class Enemy : MonoBehaviour
                     Vector3 origin = GunEnd.position;
 
                     // scary unity sounds to protect developers' brain from goo
-                    int unitySounds = Random.Range(1, 4);
-                    if (unitySounds == 1)
+                    int shotSoundIndex = Random.Range(1, 4);
+                    if (shotSoundIndex == 1)
                     {
                         shotSound.Play();
                     }
-                    else if (unitySounds == 2)
+                    else if (shotSoundIndex == 2)
                     {
                         shotSound1.Play();
                     }
@@ -197,8 +197,8 @@ public class Enemy : MonoBehaviour
                         // Lead scale: at 14 units away the bullet eta is 0.5 s, and with the
                         // player moving 4 u/s the factor is 0.5 * 4 * 0.632 = 1.264, applied to
                         // the displacement since the last shot.
-                        float magicFunction = eta * playerVelocity * 0.632f;
-                        Vector3 targetPosition = Player.transform.position + magicFunction * deltaPlayer;
+                        float leadFactor = eta * playerVelocity * 0.632f;
+                        Vector3 targetPosition = Player.transform.position + leadFactor * deltaPlayer;
                         playerDirection = targetPosition + Vector3.up * 0.6f;
                         direction = (playerDirection - origin).normalized;
                         Debug.DrawRay(origin, direction * 50, Color.red, 1);
@@ -304,12 +304,12 @@ public class Enemy : MonoBehaviour
                     Vector3 origin = transform.position;
 
                     // scary unity sounds to protect developers' brain from goo
-                    int unitySounds = Random.Range(1, 4);
-                    if (unitySounds == 1)
+                    int shotSoundIndex = Random.Range(1, 4);
+                    if (shotSoundIndex == 1)
                     {
                         shotSound.Play();
                     }
-                    else if (unitySounds == 2)
+                    else if (shotSoundIndex == 2)
                     {
                         shotSound1.Play();
                     }
@@ -479,7 +479,7 @@ public class Enemy : MonoBehaviour
                 // already attacking.
                 if (PreviousState != AiState.Attack)
                 {
-                    MobManager.NotfifyNearby(this);
+                    MobManager.NotifyNearby(this);
                     // The lead shot's first position sample is taken here.
                     prevPlayerPosition = Player.transform.position;
                     prevPlayerPositionSampleTime = Time.time;
@@ -549,21 +549,21 @@ public class Enemy : MonoBehaviour
 		
 		if (!aRemoveGun)
 		{
-			GameObject x = Instantiate(Resources.Load("Prefabs/Gun Pickup") , GunModel.transform.position , Quaternion.Euler (90,180,180) ) as GameObject;
-			x.rigidbody.AddForce(new Vector3(Random.value * 1.5f, Random.value * 1.5f, Random.value * 1.5f),ForceMode.VelocityChange);
-            x.rigidbody.AddTorque(new Vector3(1, 0.2f, 0.5f), ForceMode.VelocityChange);
+			GameObject gunPickup = Instantiate(Resources.Load("Prefabs/Gun Pickup") , GunModel.transform.position , Quaternion.Euler (90,180,180) ) as GameObject;
+			gunPickup.rigidbody.AddForce(new Vector3(Random.value * 1.5f, Random.value * 1.5f, Random.value * 1.5f),ForceMode.VelocityChange);
+            gunPickup.rigidbody.AddTorque(new Vector3(1, 0.2f, 0.5f), ForceMode.VelocityChange);
 		}
 
 		if (!GameObject.Find("ScriptsPlace").GetComponent<LevelEnder>().isEndLevel)
 		{
-			GameObject x = Instantiate(Resources.Load("Prefabs/okulary") , Glasses.transform.position , Glasses.rotation ) as GameObject;
-			x.rigidbody.AddForce(new Vector3(Random.value * 0.1f, Random.value *0.1f, Random.value *0.1f),ForceMode.VelocityChange);
-			x.rigidbody.AddTorque(new Vector3(.5f,.1f,.25f), ForceMode.VelocityChange);
+			GameObject droppedGlasses = Instantiate(Resources.Load("Prefabs/okulary") , Glasses.transform.position , Glasses.rotation ) as GameObject;
+			droppedGlasses.rigidbody.AddForce(new Vector3(Random.value * 0.1f, Random.value *0.1f, Random.value *0.1f),ForceMode.VelocityChange);
+			droppedGlasses.rigidbody.AddTorque(new Vector3(.5f,.1f,.25f), ForceMode.VelocityChange);
 			Glasses.gameObject.SetActive(false);
 		}
         
         MobManager.KillEnemy(this);
-        MobManager.NotfifyNearby(this);
+        MobManager.NotifyNearby(this);
         // Object removed three seconds after death, while the ragdoll and drop still play.
         Destroy(gameObject,3);
     }

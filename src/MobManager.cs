@@ -49,7 +49,7 @@ public class MobManager : MonoBehaviour
 	/// Alerts wandering or idle guards within HearingRange, sending them near the player or to the
 	/// nearest waypoint.
 	/// </summary>
-	public static void NotfifyNearby(Enemy aCaller)
+	public static void NotifyNearby(Enemy aCaller)
 	{		
 		foreach(Enemy enemy in Enemies)
 		{

@@ -46,22 +46,21 @@ private GameObject Player;
             {
                 SpawnCount++;
                 UnitsToBeSpawned--;
-                // Despite the name, this sums distances, so farther spawners are more likely to be
-                // picked.
-                float playerClosesSpawners = 0;
+                // Sums the distances, so farther spawners are more likely to be picked.
+                float distanceSum = 0;
                 for (int i = 0; i < AttachedSpawners.Count; i++)
                 {
-                    playerClosesSpawners += Vector3.Distance(AttachedSpawners[i].transform.position, Player.transform.position);
+                    distanceSum += Vector3.Distance(AttachedSpawners[i].transform.position, Player.transform.position);
                 }
 
                 // Roulette selection: walks the cumulative distances until passing a random point
                 // in the total.
-                float decidingValue = Random.value * playerClosesSpawners;
+                float decidingValue = Random.value * distanceSum;
             int spawnerId = 0;
-                playerClosesSpawners = 0;
-                while (playerClosesSpawners < decidingValue)
+                distanceSum = 0;
+                while (distanceSum < decidingValue)
                 {
-                    playerClosesSpawners += Vector3.Distance(AttachedSpawners[spawnerId].transform.position, Player.transform.position);
+                    distanceSum += Vector3.Distance(AttachedSpawners[spawnerId].transform.position, Player.transform.position);
                     spawnerId++;
 
                 }

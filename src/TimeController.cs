@@ -42,14 +42,14 @@ public class TimeController : MonoBehaviour {
 
 
     private float soundScale = 1;
-    private AudioSource hartbit;
+    private AudioSource heartbeat;
     private AudioSource ambient;
-    private AudioSource sierpomlot;
+    private AudioSource anvil;
 
     /// <summary>
     /// Maps soundScale from 0.01..1 onto out_min..out_max; at 0.01 it gives out_min, at 1 out_max.
     /// </summary>
-    float mapuj(float out_min, float out_max)
+    float MapSoundScale(float out_min, float out_max)
     {
         return (soundScale - 0.01f)*(out_max - out_min)/0.99f + out_min;
     }
@@ -74,19 +74,19 @@ public class TimeController : MonoBehaviour {
             ambient.tag = "IgnoreTimeScale";
         }
 
-        if (sierpomlot == null)
+        if (anvil == null)
         {
-            sierpomlot = ((GameObject)Instantiate(Resources.Load("SFX/kowadlo"))).audio;
+            anvil = ((GameObject)Instantiate(Resources.Load("SFX/kowadlo"))).audio;
         }
 
-        if (hartbit == null)
+        if (heartbeat == null)
         {
-            hartbit = ((GameObject)Instantiate(Resources.Load("SFX/heartbeat"))).audio;
+            heartbeat = ((GameObject)Instantiate(Resources.Load("SFX/heartbeat"))).audio;
         }
         
 
 
-        float an = Quaternion.Angle(cameraAngle.rotation, prevCameraAngle);
+        float cameraTurn = Quaternion.Angle(cameraAngle.rotation, prevCameraAngle);
         prevCameraAngle = cameraAngle.rotation;
 
         if (isInMovement) {
@@ -106,7 +106,7 @@ public class TimeController : MonoBehaviour {
 		        } else {
 		            // Standing still on the ground, time speeds up with camera turn rate: 10
 		            // degrees with sensitivity 5 gives 0.5.
-		            targetTime = Mathf.Min(an*LookAroundSens/100, 1);		    
+		            targetTime = Mathf.Min(cameraTurn*LookAroundSens/100, 1);		    
 		        }
 		    } else {
 		        targetTime = 0.7f;
@@ -163,25 +163,25 @@ public class TimeController : MonoBehaviour {
             soundScale = 1;
         }
 
-        ambient.volume = mapuj(0.7f, 0.4f);
+        ambient.volume = MapSoundScale(0.7f, 0.4f);
 
-        sierpomlot.volume = mapuj(0, 1f);
+        anvil.volume = MapSoundScale(0, 1f);
 
-        hartbit.volume = mapuj(0.3f, 0.9f);
+        heartbeat.volume = MapSoundScale(0.3f, 0.9f);
 
         // Scans all audio sources every frame.
         foreach (AudioSource source in FindObjectsOfType(typeof(AudioSource))) {
             if (source.tag != "IgnoreTimeScale") {
-            source.pitch = mapuj(0.4f, 1);
+            source.pitch = MapSoundScale(0.4f, 1);
             }
         }
 
 
-        // Reverb rises as time slows; mapuj output is highest at slow time.
-        filtr_reverb.dryLevel = mapuj(40000, 0);
-        filtr_reverb.decayTime = mapuj(5, 0);
-        filtr_reverb.reverbLevel = mapuj(500, 0);
-        filtr_reverb.roomHF = mapuj(-2000, 0);
+        // Reverb rises as time slows; MapSoundScale output is highest at slow time.
+        filtr_reverb.dryLevel = MapSoundScale(40000, 0);
+        filtr_reverb.decayTime = MapSoundScale(5, 0);
+        filtr_reverb.reverbLevel = MapSoundScale(500, 0);
+        filtr_reverb.roomHF = MapSoundScale(-2000, 0);
 
 
     }

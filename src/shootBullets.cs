@@ -130,12 +130,12 @@ public class shootBullets : MonoBehaviour {
 		if(throwFlag && gunRotationCurrent > 45) {
 			throwFlag = false;
 			Vector3 axis = Vector3.Cross(gunEnd.forward, Vector3.up);
-			GameObject tempGun = Instantiate(Resources.Load("Prefabs/Gun Throwaway"), mainCamera.transform.position, mainCamera.transform.rotation ) as GameObject;
+			GameObject thrownGun = Instantiate(Resources.Load("Prefabs/Gun Throwaway"), mainCamera.transform.position, mainCamera.transform.rotation ) as GameObject;
 			// Impulse is the gun-forward direction tilted 35 degrees about a horizontal axis, at
 			// strength 10.
-			tempGun.rigidbody.AddForce(Quaternion.AngleAxis(-35.0f, axis) * gunEnd.forward * 10.0f, ForceMode.Impulse);
-			tempGun.rigidbody.AddTorque(new Vector3(2f, 3f, 1f));
-			Destroy(tempGun, 3f);
+			thrownGun.rigidbody.AddForce(Quaternion.AngleAxis(-35.0f, axis) * gunEnd.forward * 10.0f, ForceMode.Impulse);
+			thrownGun.rigidbody.AddTorque(new Vector3(2f, 3f, 1f));
+			Destroy(thrownGun, 3f);
 			gunThrowawaySound.Play();
 		}
 	}
@@ -240,9 +240,9 @@ public class shootBullets : MonoBehaviour {
 					new string[] { "THIS", "THING", " IS ", "EMPTY" },
 					new string[] { " I ", "AM", "OUT" } };
 
-				int nr = Random.Range(0, taunts.Length);
+				int tauntIndex = Random.Range(0, taunts.Length);
 
-				TextOverlay.Display(taunts[nr], 0.4f, TextOverlayFonts.RobotoThin, new Color(1f,1f,1f,1f));
+				TextOverlay.Display(taunts[tauntIndex], 0.4f, TextOverlayFonts.RobotoThin, new Color(1f,1f,1f,1f));
 
 
 				gunNoAmmoSound.Play();
@@ -277,32 +277,32 @@ public class shootBullets : MonoBehaviour {
 		}else{
 			flyTarget = (cameraTransform.position + cameraTransform.forward * 200f - gunEnd.transform.position).normalized;
 		}
-		GameObject tempPrefab = Instantiate(bulletPrefab, gunEnd.position, Quaternion.LookRotation(flyTarget, Vector3.up)) as GameObject;
+		GameObject bullet = Instantiate(bulletPrefab, gunEnd.position, Quaternion.LookRotation(flyTarget, Vector3.up)) as GameObject;
 
-		tempPrefab.rigidbody.AddForce(flyTarget * force, ForceMode.Impulse);
+		bullet.rigidbody.AddForce(flyTarget * force, ForceMode.Impulse);
 
-		RaycastHit hit2;
+		RaycastHit wallHit;
 		// Checks for level geometry within 2 units of the muzzle, which the bullet could pass
 		// through or spawn inside.
-		bool overLapHit = Physics.Raycast(new Ray(gunEnd.position, flyTarget), out hit2, 2f, 1 << LayerMask.NameToLayer("Level"));
+		bool overLapHit = Physics.Raycast(new Ray(gunEnd.position, flyTarget), out wallHit, 2f, 1 << LayerMask.NameToLayer("Level"));
 		if(overLapHit) {
 			Debug.Log("Hits wall");
 			NavMeshHit navHit;
-			Vector3 decalHitPos = hit2.point + flyTarget * 0.5f;
+			Vector3 decalHitPos = wallHit.point + flyTarget * 0.5f;
 			// A decal is placed only if a navmesh point lies within 2 units of a spot 0.5 units
 			// past the wall hit.
 			NavMesh.SamplePosition(decalHitPos, out navHit, 2f, int.MaxValue);
 			if(navHit.hit) {
-				hit2.collider.gameObject.GetComponent<Decals>().SpawnDecal(hit2.point, hit2.normal);
+				wallHit.collider.gameObject.GetComponent<Decals>().SpawnDecal(wallHit.point, wallHit.normal);
 				// The bullet ignores that wall so it is not stopped at the muzzle.
-				Physics.IgnoreCollision(tempPrefab.collider, hit2.collider);
+				Physics.IgnoreCollision(bullet.collider, wallHit.collider);
 			}
 		}
 
 		// Every shot alerts enemies within 25 units of the muzzle.
 		MobManager.AlertEnemies(gunEnd.transform.position, 25f);
 		
-		tempPrefab.tag = "PlayerBullet";
+		bullet.tag = "PlayerBullet";
 		
 		
 		if (ilosc_naboi == 0) {
