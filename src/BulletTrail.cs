@@ -15,7 +15,7 @@ public class BulletTrail : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// The trail is parented to the bullet, so it moves with it and is destroyed along with it.
-		trail = Instantiate(Resources.Load("Prefabs/BulletTrail"), new Vector3(transform.position.x,transform.position.y, transform.position.z), transform.rotation) as GameObject;
+		trail = Instantiate(Resources.Load("Prefabs/BulletTrail"), transform.position, transform.rotation) as GameObject;
 		trail.transform.parent = transform;
 		
 		inFlight = true;

@@ -8,7 +8,7 @@ public class BulletTrailEnemy : BulletTrail {
 	void Start () {
 		// Not parented here; UpdateBullet places the trail each frame. This Update skips the base
 		// collider toggle.
-		trail = Instantiate(Resources.Load("Prefabs/BulletTrail"), new Vector3(transform.position.x,transform.position.y-(float).01, transform.position.z), transform.rotation) as GameObject;
+		trail = Instantiate(Resources.Load("Prefabs/BulletTrail"), new Vector3(transform.position.x,transform.position.y-0.01f, transform.position.z), transform.rotation) as GameObject;
 		
 		inFlight = true;
 	}

@@ -8,6 +8,6 @@ public class CloudLight : MonoBehaviour {
 	// Update is called once per frame.
 	void Update () {
 		// Drifts 3.1 units/s on x and 5.4 units/s on z in local space, independent of frame rate.
-		transform.Translate((float)(3.1f) * Time.deltaTime, 0, (float)(5.4f) * Time.deltaTime);
+		transform.Translate(3.1f * Time.deltaTime, 0, 5.4f * Time.deltaTime);
 	}
 }

@@ -6,8 +6,7 @@ public class ENDSCENE_script : MonoBehaviour {
     /// Integer Random.Range excludes the upper bound, so only enum values 0 to 2 come back.
     /// </summary>
     TextOverlayFonts getRandomFont() {
-        int index = Random.Range(0, 3);
-        return (TextOverlayFonts)index;
+        return (TextOverlayFonts)Random.Range(0, 3);
     }
 
     float lastSwitch;

@@ -93,7 +93,7 @@ public class Enemy : MonoBehaviour
         BloodPrefab = Resources.Load("Prefabs/BloodSplat") as GameObject;
         muzzleFlash.renderer.enabled = false;
         muzzleLight.enabled = false;
-        animator = this.GetComponent<Animator>() as Animator;
+        animator = this.GetComponent<Animator>();
         // Burst length is 3 to 5 shots; Random.Range with ints excludes the upper bound.
         shotsInSeries = Random.Range(3,6);
         SetAiState(CurrentState);
@@ -120,7 +120,7 @@ public class Enemy : MonoBehaviour
         // notified.
         if(CurrentState!=AiState.TurretMode)
             MobManager.AddEnemy(this);
-        navAgent = GetComponent<NavMeshAgent>() as NavMeshAgent;
+        navAgent = GetComponent<NavMeshAgent>();
     }
 
     void Update()
@@ -128,7 +128,7 @@ public class Enemy : MonoBehaviour
         if (CurrentState != AiState.TurretMode)
         {
             // The agent is fetched again every frame while not in turret mode.
-            navAgent = GetComponent<NavMeshAgent>() as NavMeshAgent;
+            navAgent = GetComponent<NavMeshAgent>();
             UpdateAnimSystem();
         }
         switch (CurrentState)
@@ -349,11 +349,9 @@ public class Enemy : MonoBehaviour
     {
         if (NavManager.NavPoints.Count == 0)
             return;
-        int select = 0;
         // Int Random.Range excludes the max, so the index stays below Count.
-        select = Random.Range(0, NavManager.NavPoints.Count);
-        Vector3 destination = new Vector3(NavManager.NavPoints[select].transform.position.x, NavManager.NavPoints[select].transform.position.y, NavManager.NavPoints[select].transform.position.z);
-        SetDestination(destination);
+        int select = Random.Range(0, NavManager.NavPoints.Count);
+        SetDestination(NavManager.NavPoints[select].transform.position);
     }
 
     public void SetDestination(Vector3 aDest)
@@ -580,7 +578,7 @@ public class Enemy : MonoBehaviour
 
 
         GameObject blood = Instantiate(BloodPrefab, kickPoint, Quaternion.identity) as GameObject;
-        blood.transform.parent = ragdollRoot.gameObject.transform;
+        blood.transform.parent = ragdollRoot.transform;
         Destroy(blood, 5.0f);
 
         queuedKickPoint = kickPoint;

@@ -11,11 +11,6 @@ public class EnemyMaterialScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(dead){
-			float animDuration = .1f;
-			float max = 2.4f;
-			
-			float animTimer = (Time.time - deathTime)*animDuration;
-			
 			// Raises _Cutoff by 0.75 per second since death, so after 2 s it is 1.5.
 			gameObject.renderer.material.SetFloat("_Cutoff", (Time.time - deathTime)*0.75f);
 			

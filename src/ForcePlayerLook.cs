@@ -48,8 +48,6 @@ public class ForcePlayerLook : MonoBehaviour {
 		if(col.gameObject.tag == "Player") {
 			Transform cam = GameObject.Find("Main Camera").transform;
 
-			Quaternion goal = Quaternion.Euler (Vector3.down);
-
 			doing = true;
 			startRotation = cam.rotation.eulerAngles;
 			// eulerAngles run 0 to 360; past 180 they count as negative, so a start of 350 turns

@@ -27,8 +27,7 @@ public class GlowHitter : MonoBehaviour {
 			THIS.glowEffect.enabled = true;
 
 			THIS.maxglowvalue = 0.2f;
-			float another = THIS.maxglowvalue;
-			THIS.glowEffect.glowTint = new Color(1 * another, 1 * another, 1 * another, 1);
+			THIS.glowEffect.glowTint = new Color(THIS.maxglowvalue, THIS.maxglowvalue, THIS.maxglowvalue, 1);
 	}
 
 	/// <summary>
@@ -37,15 +36,13 @@ public class GlowHitter : MonoBehaviour {
 	public static void HitSoftly() {
 		Hit ();
 		THIS.maxglowvalue = 0.05f;
-		float another = THIS.maxglowvalue;
-		THIS.glowEffect.glowTint = new Color(1 * another, 1 * another, 1 * another, 1);
+		THIS.glowEffect.glowTint = new Color(THIS.maxglowvalue, THIS.maxglowvalue, THIS.maxglowvalue, 1);
 	}
 
 	public static void HitHard() {
 		Hit ();
 		THIS.maxglowvalue = 0.5f;
-		float another = THIS.maxglowvalue;
-		THIS.glowEffect.glowTint = new Color(1 * another, 1 * another, 1 * another, 1);
+		THIS.glowEffect.glowTint = new Color(THIS.maxglowvalue, THIS.maxglowvalue, THIS.maxglowvalue, 1);
 	}
 	
 	// Update is called once per frame
@@ -59,7 +56,7 @@ public class GlowHitter : MonoBehaviour {
 				glowValue = 1 - glowValue;
 				glowValue *= maxglowvalue;
 				
-				glowEffect.glowTint = new Color(1 * glowValue, 1 * glowValue, 1 * glowValue, 1);
+				glowEffect.glowTint = new Color(glowValue, glowValue, glowValue, 1);
 				
 			} else {
 				animating = false;

@@ -71,10 +71,7 @@ public class InstructionsOverlay : MonoBehaviour {
             delay = 0;
             Debug.Log("Displaying instructions: " + textString);
             shownTime = Time.realtimeSinceStartup;
-            if (pulsate)
-                txt.color = new Color(1, 1, 1, 0);
-            else
-                txt.color = new Color(1, 1, 1, 0);
+            txt.color = new Color(1, 1, 1, 0);
         }
 	}
 
@@ -104,10 +101,7 @@ public class InstructionsOverlay : MonoBehaviour {
                     break;
             }
             timer = 0;
-            if (pulsate)
-                txt.color = new Color(1, 1, 1, 0);
-            else
-                txt.color = new Color(1, 1, 1, 0);
+            txt.color = new Color(1, 1, 1, 0);
         }
 	}
 
@@ -115,7 +109,7 @@ public class InstructionsOverlay : MonoBehaviour {
     {
         // Font shrinks for long text but never grows: 20 characters on a 1000-pixel screen gives
         // 85.
-        int desiredSize = (int)((float)Screen.width * 1.7f / (float)txt.text.Length);
+        int desiredSize = (int)(Screen.width * 1.7f / txt.text.Length);
         if (desiredSize < initialSize)
         {
             txt.fontSize = desiredSize;

@@ -26,7 +26,7 @@ public class PlayerHitByBullet : MonoBehaviour {
     void Update() {
 
         // Falling below this height counts as death; DyingEffect plays once per death.
-        if (transform.parent.transform.position.y < -3f)
+        if (transform.parent.position.y < -3f)
         {
             DyingEffect();
         }

@@ -19,9 +19,7 @@ public class TEXTSCENE_script : MonoBehaviour {
 	/// Takes the first three TextOverlayFonts values, 0 to 2.
 	/// </summary>
 	TextOverlayFonts getRandomFont() {
-		int rnd = Random.Range(0, 3);
-
-		return (TextOverlayFonts)rnd;
+		return (TextOverlayFonts)Random.Range(0, 3);
 	}
 
 
@@ -63,7 +61,7 @@ public class TEXTSCENE_script : MonoBehaviour {
 			InstructionsOverlay.Display("CLICK TO START", 2f, 0.3f, TextOverlayFonts.RobotoThin, new Color(1f, 1f, 1f, 1f), 0f, "startedGame");
 		}
 
-		TextOverlay.txt.color = new Color(1,1,(float)0.4, 0.5f);
+		TextOverlay.txt.color = new Color(1,1,0.4f, 0.5f);
 
 		// Start game
 		if(Input.GetMouseButton(0)) {

@@ -129,9 +129,7 @@ public class TimeController : MonoBehaviour {
         }
 
 
-        bool th = GetComponent<shootBullets>().throwFlag;
-
-        if (th) {
+        if (GetComponent<shootBullets>().throwFlag) {
             targetTime = Mathf.Max(targetTime, 0.5f);
         }
 
@@ -192,8 +190,6 @@ public class TimeController : MonoBehaviour {
         float cameraFov = activate ? 70 : 69;
 
         float cameraBloom = activate ? 0.4f : 0.5f;
-        
-        Color cameraGlowColor = activate ? new Color(0.25f, 0.043f, 0.208f) : new Color(0.25f, 0.043f, 0.208f);
 
         iTween.ValueTo(gameObject, iTween.Hash("from", _camera.fieldOfView,
                                                    "to", cameraFov,

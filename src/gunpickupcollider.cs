@@ -10,7 +10,7 @@ public class gunpickupcollider : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		transform.position = transform.parent.gameObject.transform.position;
+		transform.position = transform.parent.position;
 	}
 
 
@@ -25,7 +25,7 @@ public class gunpickupcollider : MonoBehaviour {
             {
                 player = collision.gameObject;
             }
-            if (player.GetComponent<shootBullets>().PickupGun() == true)
+            if (player.GetComponent<shootBullets>().PickupGun())
             {
                 Debug.Log("podniosl");
                 // Destroying the parent removes the gun and this collider together.

@@ -112,7 +112,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
-		public GameObject gameObject { get { return this; } }
 
 		// Active itself and under active parents, in the scene rather than a prefab.
 		internal bool inScene
