@@ -79,7 +79,7 @@ public class Recorder : MonoBehaviour {
 		}
 
 
-		// check if this object is in the heirarchy of objects containing one that has the "combo" script
+		// check if this object is in the hierarchy of objects containing one that has the "combo" script
 		if (PlaybackAfterCombo) {
 			// Walks to the root of the hierarchy; ComboManager must sit on the root object or the
 			// subscriptions below throw.
@@ -243,7 +243,7 @@ public class Recorder : MonoBehaviour {
 			lastPlayedFrameTime = Time.realtimeSinceStartup;
 			currentPlayingFrame++;
 			
-			// If we're just about to reached the last user playback frame (best at front) and not looping, hide the display
+			// If we're just about to reach the last user playback frame (best at front) and not looping, hide the display
 			if (currentPlayingFrame % renderTextures.Count == playbackEndFrame && !Loop) {
 				HideDisplay();
 			}
@@ -256,7 +256,7 @@ public class Recorder : MonoBehaviour {
 				if (!Loop) {
 					HideDisplay();
 				} else {
-					// or restart pliabck before hiding it if we are looping
+					// or restart playback before hiding it if we are looping
 					Playback();
 				}
 			}
